@@ -55,17 +55,8 @@ namespace Sm2Tool
             var priv = (ECPrivateKeyParameters)kp.Private;
             var pub  = (ECPublicKeyParameters)kp.Public;
             var r = new KeyPair();
-            var d = priv.D.ToByteArrayUnsigned();
-            // ToByteArrayUnsigned yields a minimal-length array; this branch keeps the stored
-            // private key at 32 bytes when a 33-byte form with a leading zero appears.
-            // C1_COMPRESSED_LEN and C3_LEN are reused here only as the numbers 33 and 32.
-            if (d.Length == C1_COMPRESSED_LEN && d[0] == 0)
-            {
-                var trimmed = new byte[C3_LEN];
-                Array.Copy(d, 1, trimmed, 0, C3_LEN);
-                d = trimmed;
-            }
-            r.PrivateKey = d;
+            // D may be shorter than 32 bytes; it is stored left-padded with zeros to 32 bytes.
+            r.PrivateKey = BigIntTo32(priv.D);
             // The public key is always stored uncompressed, 0x04||X||Y, 65 bytes.
             r.PublicKey  = pub.Q.GetEncoded(false); // 65 字节
             return r;
