@@ -128,6 +128,7 @@ namespace Sm2Tool
             // With C1C3C2 the 32-byte digest sits right after C1, so both orders give the same C2
             // length, only at a different offset.
             int c2Len = cipher.Length - c1Len - C3_LEN;
+            if (c2Len < 0) throw new ArgumentException("密文长度异常");
             byte[] c1 = new byte[c1Len];
             byte[] c2 = new byte[c2Len];
             byte[] c3 = new byte[C3_LEN];
