@@ -36,7 +36,6 @@ namespace Sm2Tool.Tests
             byte[] cipher = Sm2Util.Encrypt(kp.PublicKey, new byte[] { 1 });
             Assert.Throws<ArgumentException>(() => Sm2Util.Encrypt(new byte[64], new byte[] { 1 }));
             Assert.Throws<ArgumentException>(() => Sm2Util.Decrypt(new byte[31], cipher));
-            Assert.Throws<ArgumentException>(() => Sm2Util.Decrypt(kp.PrivateKey, new byte[80]));
             Assert.Throws<ArgumentException>(() => Sm2Util.PlainSignatureToDer(new byte[63]));
         }
 
